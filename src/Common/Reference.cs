@@ -1,0 +1,10 @@
+namespace Ixronex.Common
+{
+    using System.Web.Services;
+    using System.Web.Services.Protocols;
+    using System.Xml.Serialization;
+    
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("wsdl", "2.0.50727.42")]
+    public delegate void ReportCrashCompletedEventHandler(object sender, ReportCrashCompletedEventArgs e);
+}

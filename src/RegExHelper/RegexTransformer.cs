@@ -1,0 +1,55 @@
+using System;
+using System.Windows.Forms;
+
+using System.Text.RegularExpressions;
+
+using Ixronex.Common;
+
+namespace Ixronex.RegExHelper
+{
+	/// <summary>
+	/// Runs regex matching on a thread pool thread and reports the MatchCollection through
+	/// TransformCompleted.
+	/// </summary>
+	internal class RegexTransformer : Ixronex.Common.Transformer
+	{
+		public RegexTransformer(Control control)
+			: base(control)
+		{
+		}
+
+		public void Transform(RegexOptions options, string expression, string sourceText)
+		{
+			RegexTransformInput i = new RegexTransformInput();
+			i.Options = options;
+			i.Expression = expression;
+			i.SourceText = sourceText;
+			TransformObject(i);
+		}
+
+		protected override object DoTransform(object inputObject)
+		{
+			RegexTransformInput input = inputObject as RegexTransformInput;
+			MatchCollection mc = null;
+
+			// A blank or whitespace-only expression yields a null result instead of matches; an
+			// invalid pattern throws here and the base class passes the exception on with the job.
+			if(input.Expression.Trim().Length > 0)
+			{
+				Regex regex = new Regex(input.Expression, input.Options);
+				// Matches is evaluated lazily, so the match work and any timeout can happen later
+				// when the collection is read, possibly on the UI thread.
+				mc = regex.Matches(input.SourceText);
+			}
+
+			return mc;
+		}
+
+		private class RegexTransformInput
+		{
+			public RegexOptions Options;
+			public string Expression;
+			public string SourceText;
+		}
+	}
+}
