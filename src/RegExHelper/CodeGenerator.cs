@@ -78,14 +78,18 @@ namespace Ixronex.RegExHelper
 		}
 
 		/// <summary>
-		/// Points at the final capture of the last group of the last match; a last group with no
-		/// captures leaves CaptureIndex at -1.
+		/// Points at the final capture of the last match, stepping back over last groups with no
+		/// captures.
 		/// </summary>
 		public void MoveToLast()
 		{
 			_matchIndex = _matchCollection.Count - 1;
 			_groupIndex = Match.Groups.Count - 1;
 			_captureIndex = Group.Captures.Count - 1;
+			if(_captureIndex < 0)
+			{
+				MovePrevious();
+			}
 		}
 
 		/// <summary>
@@ -109,6 +113,7 @@ namespace Ixronex.RegExHelper
 					if(_matchIndex >= _matchCollection.Count)
 					{
 						MoveToLast();
+						return;
 					}
 				}
 
@@ -132,8 +137,6 @@ namespace Ixronex.RegExHelper
 			_captureIndex--;
 			if(_captureIndex < 0)
 			{
-				// Group 0 always has the whole-match capture, so stepping into a lower group here
-				// does not skip empty groups and can leave CaptureIndex at -1.
 				_groupIndex--;
 
 				if(_groupIndex < 0)
@@ -152,6 +155,13 @@ namespace Ixronex.RegExHelper
 				else
 				{
 					_captureIndex = Group.Captures.Count - 1;
+				}
+
+				// Groups that did not take part in the match have no captures, so the step goes on
+				// back past them; group 0 always has the whole-match capture.
+				if(_captureIndex < 0)
+				{
+					MovePrevious();
 				}
 			}
 		}
@@ -221,16 +231,14 @@ namespace Ixronex.RegExHelper
 
 		public override string GenerateReplaceCode(string expression, RegexOptions options)
 		{
-			// The replace snippet omits the options argument, so the generated Regex always uses
-			// default options.
 			string replaceCodeFragment = @"
-	Regex regex = new Regex({0});
+	Regex regex = new Regex({0}, {1});
 	string input = ""<input text>"";
 	string replacement = ""<replacement text>"";
 	string output = regex.Replace(input, replacement);
 ";
 
-			return string.Format(replaceCodeFragment, MakeString(expression));
+			return string.Format(replaceCodeFragment, MakeString(expression), MakeEnum(options));
 		}
 
 		/// <summary>
@@ -389,9 +397,9 @@ namespace Ixronex.RegExHelper
 	Dim regex As New Regex({0}, {1})
 	Dim input = ""<input text>""
 	If regex.IsMatch(input)
-		// input is valid
+		' input is valid
 	Else
-		// input is not valid
+		' input is not valid
 	End If
 ";
 
@@ -412,13 +420,13 @@ namespace Ixronex.RegExHelper
 		public override string GenerateReplaceCode(string expression, RegexOptions options)
 		{
 			string replaceCodeFragment = @"
-	Dim regex As New Regex({0})
-	Dim input As ""<input text>""
-	Dim replacement As ""<replacement text>""
-	Dim output As regex.Replace(input, replacement)
+	Dim regex As New Regex({0}, {1})
+	Dim input = ""<input text>""
+	Dim replacement = ""<replacement text>""
+	Dim output = regex.Replace(input, replacement)
 ";
 
-			return string.Format(replaceCodeFragment, MakeString(expression));
+			return string.Format(replaceCodeFragment, MakeString(expression), MakeEnum(options));
 		}
 
 		/// <summary>
