@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
+using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -17,10 +17,15 @@ namespace RegexHelper.Tests
 	/// </summary>
 	internal class WindowDriver : IDisposable
 	{
-		public MainForm Form = Program.CreateMainWindow();
+		public MainForm Form;
 
-		public WindowDriver()
+		/// <summary>
+		/// Each window gets an empty per-user settings folder, unless one is given.
+		/// </summary>
+		public WindowDriver(string dataHome = null)
 		{
+			Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome ?? TemporaryFolder());
+			Form = Program.CreateMainWindow();
 			Form.Show();
 			Pump(() => Form.IsHandleCreated);
 		}
@@ -30,10 +35,22 @@ namespace RegexHelper.Tests
 			return (RichTextBox)Form.Controls.Find(name, true)[0];
 		}
 
+		public static string TemporaryFolder()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+			Directory.CreateDirectory(folder);
+			return folder;
+		}
+
 		public T Find<T>(Func<T, bool> match) where T : Control
 		{
+			return Find(Form, match);
+		}
+
+		public static T Find<T>(Control root, Func<T, bool> match) where T : Control
+		{
 			Queue<Control> queue = new Queue<Control>();
-			queue.Enqueue(Form);
+			queue.Enqueue(root);
 			while (queue.Count > 0)
 			{
 				Control control = queue.Dequeue();
@@ -74,6 +91,37 @@ namespace RegexHelper.Tests
 			Box("Source").Text = source;
 			Box("Expression").Text = expression;
 			Pump(() => Box("Results").Text.Contains(expectedResult));
+		}
+
+		/// <summary>
+		/// Runs an action that opens modal windows, and answers each with the next handler.
+		/// </summary>
+		public void Answer(Action action, params Action<Form>[] handlers)
+		{
+			List<Form> answered = new List<Form>();
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				foreach (Form open in Application.OpenForms)
+				{
+					if (open != Form && open.Visible && !answered.Contains(open) && answered.Count < handlers.Length)
+					{
+						answered.Add(open);
+						handlers[answered.Count - 1](open);
+						return;
+					}
+				}
+			};
+			timer.Start();
+			action();
+			timer.Stop();
+			Assert.Equal(handlers.Length, answered.Count);
+		}
+
+		public static void Click(Form form, string button)
+		{
+			Find<Button>(form, b => b.Text.Replace("&", "") == button).PerformClick();
 		}
 
 		public void Pump(Func<bool> done)

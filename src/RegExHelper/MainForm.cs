@@ -18,6 +18,7 @@ namespace Ixronex.RegExHelper
 		private OptionsControl _optionsControl;
 		private RichTextBox43 _sourceBox;
 		private RichTextBox43 _resultsBox;
+		private ScrapTrie _scrapTrie;
 		private StatusBar _statusBar;
 
 		private MenuItem _undoMenuItem;
@@ -65,6 +66,9 @@ namespace Ixronex.RegExHelper
 
 			_optionsControl = new OptionsControl();
 			toolPanel.Controls.Add(_optionsControl);
+			_scrapTrie = new ScrapTrie(Settings.StockScrapsResourceName, Settings.UserScrapsFile, _expressionBox);
+			_scrapTrie.ItemSelected += ScrapTrie_ItemSelected;
+			toolPanel.Controls.Add(_scrapTrie);
 
 			new VariableGridControlLayerOuter(textPanel, new double[] { 0.15, 0.45, 0.4 }, new double[] { 1.0 });
 			new VariableGridControlLayerOuter(toolPanel, new double[] { 0.45, 0.55 }, new double[] { 1.0 });
@@ -106,6 +110,13 @@ namespace Ixronex.RegExHelper
 			MenuItem code = f.CreateMenuItem("&Code", menu, null);
 			CreateCodeMenu(f, code, "C&#", new CSharpCodeGenerator());
 			CreateCodeMenu(f, code, "&Visual Basic", new VisualBasicCodeGenerator());
+
+			MenuItem scraps = f.CreateMenuItem("&Scraps", menu, null);
+			f.CreateMenuItem("&Add Scrap...", scraps, Menu_Scraps_AddScrap);
+
+			MenuItem help = f.CreateMenuItem("&Help", menu, null);
+			f.CreateMenuItem("&Help", help, delegate { new HelpForm().ShowDialog(this); });
+			f.CreateMenuItem("&About", help, delegate { new AboutForm().ShowDialog(this); });
 
 			return menu;
 		}
@@ -222,6 +233,48 @@ namespace Ixronex.RegExHelper
 			_redoMenuItem.Enabled = _undoRedoStack.CanRedo;
 			_nextCaptureMenuItem.Enabled = _captureIterator != null;
 			_previousCaptureMenuItem.Enabled = _captureIterator != null;
+		}
+
+		//scraps
+
+		private void ScrapTrie_ItemSelected(object sender, SelectEventArgs e)
+		{
+			// Replaces the selection, or inserts at the caret; the change matches again.
+			_expressionBox.SelectedText = ((Scrap)e.Item).Value;
+			_expressionBox.Focus();
+		}
+
+		private void Menu_Scraps_AddScrap(object sender, EventArgs e)
+		{
+			string value = _expressionBox.SelectedText;
+			if (value.Length == 0)
+			{
+				value = _expressionBox.Text;
+			}
+
+			NameScrapDialog d = new NameScrapDialog(value);
+			d.ShowDialog(this);
+			if (d.DialogResult != DialogResult.OK)
+			{
+				return;
+			}
+
+			try
+			{
+				_scrapTrie.AddUserScrap(d.NewName, value);
+			}
+			catch (ArgumentException exception)
+			{
+				ShowUserError(exception.Message);
+				return;
+			}
+			_scrapTrie.Refresh();
+		}
+
+		protected override void OnFormClosed(FormClosedEventArgs e)
+		{
+			_scrapTrie.SaveUserScraps();
+			base.OnFormClosed(e);
 		}
 
 		//menu
