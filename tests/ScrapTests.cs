@@ -57,21 +57,21 @@ namespace RegexHelper.Tests
 			{
 				MenuItem add = w.Menu("Scraps", "Add Scrap...");
 				w.Match(@"\d+", "1", "1 match(es)");
-				w.Answer(add.PerformClick, Name("Mine"));
+				WindowDriver.Answer(add.PerformClick, Name("Mine"));
 				w.Box("Expression").Select(0, 2);
-				w.Answer(add.PerformClick, Name("Other"));
+				WindowDriver.Answer(add.PerformClick, Name("Other"));
 				Assert.Equal(@"\d", Scraps(w).Trie.GetAllItems().Find(s => s.Name == "Other").Value);
 				Assert.Equal("Mine", Find(w, "Mine").Name);
 
 				MenuItem[] menu = new MenuItem[3];
 				Scraps(w).ItemContextMenu.MenuItems.CopyTo(menu, 0);
 				Select(w, "Mine");
-				w.Answer(menu[0].PerformClick, Name("Renamed"));
+				WindowDriver.Answer(menu[0].PerformClick, Name("Renamed"));
 				w.Box("Expression").Text = "[a-z]+";
 				Select(w, "Other");
-				w.Answer(menu[1].PerformClick, dialog => WindowDriver.Click(dialog, "OK"));
+				WindowDriver.Answer(menu[1].PerformClick, dialog => WindowDriver.Click(dialog, "OK"));
 				Select(w, "Renamed");
-				w.Answer(menu[2].PerformClick, box => WindowDriver.Click(box, "Yes"));
+				WindowDriver.Answer(menu[2].PerformClick, box => WindowDriver.Click(box, "Yes"));
 				Assert.Null(Find(w, "Renamed"));
 				Assert.Null(Find(w, "Mine"));
 				Assert.Equal("[a-z]+", Find(w, "Other").Value);
@@ -100,8 +100,8 @@ namespace RegexHelper.Tests
 					Assert.Equal(Settings.ApplicationName + " Error", box.Text);
 					WindowDriver.Click(box, "OK");
 				};
-				w.Answer(add.PerformClick, Name("  "), error);
-				w.Answer(add.PerformClick, Name("~ digits"), error);
+				WindowDriver.Answer(add.PerformClick, Name("  "), error);
+				WindowDriver.Answer(add.PerformClick, Name("~ digits"), error);
 				Assert.Equal(count, Scraps(w).Trie.GetAllItems().Count);
 			}
 		}

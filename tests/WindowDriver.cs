@@ -96,19 +96,22 @@ namespace RegexHelper.Tests
 		/// <summary>
 		/// Runs an action that opens modal windows, and answers each with the next handler.
 		/// </summary>
-		public void Answer(Action action, params Action<Form>[] handlers)
+		public static void Answer(Action action, params Action<Form>[] handlers)
 		{
 			List<Form> answered = new List<Form>();
+			foreach (Form open in Application.OpenForms)
+				answered.Add(open);
+			int before = answered.Count;
 			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 			timer.Interval = 100;
 			timer.Tick += delegate
 			{
 				foreach (Form open in Application.OpenForms)
 				{
-					if (open != Form && open.Visible && !answered.Contains(open) && answered.Count < handlers.Length)
+					if (open.Visible && !answered.Contains(open) && answered.Count - before < handlers.Length)
 					{
 						answered.Add(open);
-						handlers[answered.Count - 1](open);
+						handlers[answered.Count - before - 1](open);
 						return;
 					}
 				}
@@ -116,7 +119,7 @@ namespace RegexHelper.Tests
 			timer.Start();
 			action();
 			timer.Stop();
-			Assert.Equal(handlers.Length, answered.Count);
+			Assert.Equal(handlers.Length, answered.Count - before);
 		}
 
 		public static void Click(Form form, string button)

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
 
 using Ixronex.Common;
@@ -11,7 +12,20 @@ namespace Ixronex.RegExHelper
 		private static void Main()
 		{
 			Application.EnableVisualStyles();
-			Application.Run(CreateMainWindow());
+			Application.ThreadException += Application_ThreadException;
+			AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
+
+			MainForm mainWindow;
+			try
+			{
+				mainWindow = CreateMainWindow();
+			}
+			catch (Exception e)
+			{
+				CrashReportForm.Show(e);
+				return;
+			}
+			Application.Run(mainWindow);
 		}
 
 		/// <summary>
@@ -21,6 +35,20 @@ namespace Ixronex.RegExHelper
 		{
 			BaseDialogForm.ApplicationName = Settings.ApplicationName;
 			return new MainForm();
+		}
+
+		/// <summary>
+		/// The crash report says the program must be closed, so it ends after the report.
+		/// </summary>
+		private static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
+		{
+			CrashReportForm.Show(e.Exception);
+			Application.Exit();
+		}
+
+		private static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
+		{
+			GeneralDialogHelper.ShowUnhandledException((Exception)e.ExceptionObject);
 		}
 	}
 }
