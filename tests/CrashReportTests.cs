@@ -53,10 +53,35 @@ namespace RegexHelper.Tests
 					Assert.Contains("productName: RegexHelper\r\n", sent);
 					Assert.Contains("exceptionMessage: Scraps.xml <is> not XML\r\n", sent);
 					Assert.Contains("stackTrace: " + e.StackTrace.Split('\n')[0], sent);
+
+					stub.Kill();
+					stub.WaitForExit();
+					// The click runs outside the answering timer, which then answers the error box; a
+					// send that throws closes the dialog, so that the test fails and does not wait.
+					WindowDriver.Answer(() => CrashReportForm.Show(e),
+						form => form.BeginInvoke((Action)(() =>
+						{
+							try
+							{
+								WindowDriver.Click(form, "Send Report");
+							}
+							catch
+							{
+								form.Close();
+								throw;
+							}
+						})),
+						box =>
+						{
+							Assert.Equal(Settings.ApplicationName + " Error", box.Text);
+							WindowDriver.Click(box, "OK");
+						});
+					Assert.Empty(Application.OpenForms);
 				}
 				finally
 				{
-					stub.Kill();
+					if (!stub.HasExited)
+						stub.Kill();
 				}
 			}
 		}

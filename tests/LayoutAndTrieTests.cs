@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Threading;
 using System.Windows.Forms;
 
 using Ixronex.Common;
@@ -14,6 +15,22 @@ namespace RegexHelper.Tests
 			public string Key;
 			public Item(string key) { Key = key; }
 			public override string ToString() { return Key; }
+		}
+
+		[Fact]
+		public void AFancyDisplayWithNoActionsYetTicksWithoutError()
+		{
+			using (Form form = new Form())
+			{
+				form.Controls.Add(new FancyDisplay());
+				form.Show();
+				DateTime end = DateTime.Now.AddMilliseconds(500);
+				while (DateTime.Now < end)
+				{
+					Application.DoEvents();
+					Thread.Sleep(10);
+				}
+			}
 		}
 
 		[Fact]

@@ -44,6 +44,26 @@ namespace RegexHelper.Tests
 			Assert.True(heap.ContainsString(ids[0]));
 			Assert.False(heap.ContainsString(Guid.NewGuid()));
 			Assert.Equal(ids[7], heap.StoreString(strings[7]));
+
+			heap.StoreString(ids[7], "other");
+			Assert.Equal("other", heap.LoadString(ids[7]));
+			Guid again = heap.StoreString(strings[7]);
+			Assert.NotEqual(ids[7], again);
+			Assert.Equal(strings[7], heap.LoadString(again));
+			book.Close();
+		}
+
+		[Fact]
+		public void HeapRootPageKeepsTheMruPageAndTheChecksumApart()
+		{
+			Book book = Book.CreateNew(_path);
+			HeapRootPage root = HeapRootPage.CreateNew(book);
+			Assert.Equal(Guid.Empty, root.MruPage);
+			int checksum = root.Checksum;
+			Guid mru = Guid.NewGuid();
+			root.MruPage = mru;
+			Assert.Equal(checksum, root.Checksum);
+			Assert.Equal(mru, root.MruPage);
 			book.Close();
 		}
 

@@ -56,9 +56,16 @@ namespace Ixronex.Common
 
 		private void SendButton_Click(object sender, EventArgs e)
 		{
-			// The send runs synchronously on the UI thread. The form closes only after ReportCrash
-			// returns, and an exception from it leaves the click handler.
-			SendReport();
+			// The send runs synchronously on the UI thread. The form closes after ReportCrash
+			// returns, or after a failed send has been told to the user.
+			try
+			{
+				SendReport();
+			}
+			catch (Exception exception)
+			{
+				GeneralDialogHelper.ShowUserError("The crash report could not be sent. " + exception.Message);
+			}
 			Close();
 		}
 

@@ -35,6 +35,15 @@ namespace Ixronex.Common
 			_timer.Enabled = true;
 		}
 
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				_timer.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
 		public void AddAction(FancyAction action, TimeSpan time)
 		{
 			_actionList.Add(action);
@@ -77,22 +86,24 @@ namespace Ixronex.Common
 			Rectangle r = ClientRectangle;
 			// Drawing goes to an off-screen bitmap first and reaches the screen in one DrawImage
 			// call.
-			Image img = new Bitmap(r.Width, ClientRectangle.Height);
-			Graphics g = Graphics.FromImage(img);
+			using (Image img = new Bitmap(r.Width, ClientRectangle.Height))
+			using (Graphics g = Graphics.FromImage(img))
+			using (Brush backBrush = new SolidBrush(BackColor))
+			{
+				Rectangle graphicsRect = new Rectangle(0, 0,
+					ClientRectangle.Width, ClientRectangle.Height);
 
-			Rectangle graphicsRect = new Rectangle(0, 0,
-				ClientRectangle.Width, ClientRectangle.Height);
+				g.FillRectangle(backBrush, graphicsRect);
 
-			g.FillRectangle(new SolidBrush(BackColor), graphicsRect);
+				// Fraction of the current slot already elapsed, rising from 0 towards 1. For example,
+				// 2 s in total with 0.5 s left gives 0.75.
+				double percent = 1.0 - (double)TimeRemaining.Ticks /
+					(double)_timeList[_currentIndex].Ticks;
 
-			// Fraction of the current slot already elapsed, rising from 0 towards 1. For example,
-			// 2 s in total with 0.5 s left gives 0.75.
-			double percent = 1.0 - (double)TimeRemaining.Ticks /
-				(double)_timeList[_currentIndex].Ticks;
+				CurrentAction.OnPaint(g, graphicsRect, percent);
 
-			CurrentAction.OnPaint(g, graphicsRect, percent);
-
-			e.Graphics.DrawImage(img, ClientRectangle.Left, ClientRectangle.Top);
+				e.Graphics.DrawImage(img, ClientRectangle.Left, ClientRectangle.Top);
+			}
 		}
 
 		private void Timer_Tick(object sender, EventArgs e)
@@ -100,6 +111,12 @@ namespace Ixronex.Common
 			// There are 10,000,000 ticks per second, so 10,000,000 / 8 is 1,250,000 ticks, or 125
 			// ms, matching the timer interval.
 			const long TimePerFrame = 10000000 / FramesPerSecond;
+
+			// With no action added yet there is nothing to move to.
+			if (_actionList.Count == 0)
+			{
+				return;
+			}
 
 			_timeRemaining -= new TimeSpan(TimePerFrame);
 			// When the slot runs out, the next action starts with its full time.
@@ -159,13 +176,14 @@ namespace Ixronex.Common
 
 		public override void OnPaint(Graphics g, Rectangle r, double percent)
 		{
-			StringFormat fmt = new StringFormat();
-			fmt.Alignment = StringAlignment.Center;
-			fmt.LineAlignment = StringAlignment.Center;
+			using (StringFormat fmt = new StringFormat())
+			using (Brush textBrush = new SolidBrush(ForeColor))
+			{
+				fmt.Alignment = StringAlignment.Center;
+				fmt.LineAlignment = StringAlignment.Center;
 
-			Brush textBrush = new SolidBrush(ForeColor);
-
-			g.DrawString(_text, Font, textBrush, r, fmt);
+				g.DrawString(_text, Font, textBrush, r, fmt);
+			}
 		}
 	}
 
@@ -200,21 +218,24 @@ namespace Ixronex.Common
 
 		public override void OnPaint(Graphics g, Rectangle r, double percent)
 		{
-			StringFormat fmt = new StringFormat();
-			fmt.Alignment = StringAlignment.Center;
-			fmt.LineAlignment = StringAlignment.Center;
+			using (StringFormat fmt = new StringFormat())
+			{
+				fmt.Alignment = StringAlignment.Center;
+				fmt.LineAlignment = StringAlignment.Center;
 
-			// Alpha moves linearly from the start opacity to the end opacity, both on a 0 to 1
-			// scale. Start 0, end 1 and percent 0.5 give 127.5, which casts to 127. Opacities
-			// outside 0 to 1 make Color.FromArgb throw.
-			double opacityDiff = _endOpacity - _startOpacity;
-			double opacityPercent = opacityDiff * percent;
-			double opacity = (opacityPercent * 255) + (_startOpacity * 255);
-			Color fadeColor = Color.FromArgb((int)opacity,
-				(int)ForeColor.R, (int)ForeColor.G, (int)ForeColor.B);
-			Brush textBrush = new SolidBrush(fadeColor);
-
-			g.DrawString(_text, Font, textBrush, r, fmt);
+				// Alpha moves linearly from the start opacity to the end opacity, both on a 0 to 1
+				// scale. Start 0, end 1 and percent 0.5 give 127.5, which casts to 127. Opacities
+				// outside 0 to 1 make Color.FromArgb throw.
+				double opacityDiff = _endOpacity - _startOpacity;
+				double opacityPercent = opacityDiff * percent;
+				double opacity = (opacityPercent * 255) + (_startOpacity * 255);
+				Color fadeColor = Color.FromArgb((int)opacity,
+					(int)ForeColor.R, (int)ForeColor.G, (int)ForeColor.B);
+				using (Brush textBrush = new SolidBrush(fadeColor))
+				{
+					g.DrawString(_text, Font, textBrush, r, fmt);
+				}
+			}
 		}
 	}
 }

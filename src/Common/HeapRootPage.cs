@@ -11,14 +11,14 @@ namespace Ixronex.Common
 
 		/// <summary>
 		/// Layout: a 4-byte signature, then 16-byte guids for the page at 4, the hat at 20, the hit
-		/// at 36 and the MRU page at 52.
+		/// at 36 and the MRU page at 52, then a 4-byte checksum at 68.
 		/// </summary>
 		private const int SignatureOffset = 0;
 		private const int PageOffset = 4;
 		private const int HatOffset = 20;
 		private const int HitOffset = 36;
 		private const int MruPageOffset = 52;
-		private const int ChecksumOffset = 52;
+		private const int ChecksumOffset = 68;
 
 		private static readonly byte[] CorrectSignature = { 0x48, 0x52, 0x34, 0x33 }; //HR43
 

@@ -73,6 +73,13 @@ namespace Ixronex.Common
 				if (id == cachedId)
 					return;
 			}
+			// The string that id held until now must no longer be found under it.
+			if (_heap.ContainsItem(id))
+			{
+				string old = _heap.LoadStringUtf8(id);
+				if (id.Equals(_cache[old]))
+					_cache.Remove(old);
+			}
 			_heap.StoreStringUtf8(id, s);
 			// If s is cached under a different id, the cache keeps that earlier id.
 			if (!_cache.Contains(s))

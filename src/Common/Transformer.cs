@@ -56,9 +56,15 @@ namespace Ixronex.Common
 
 			if(TransformCompleted != null)
 			{
-				// Invoke blocks the worker until the UI thread runs the handler, and throws if the
-				// control's handle is not created or is disposed.
-				_control.Invoke(TransformCompleted, new object[] { this, new TransformEventArgs(job) });
+				// Invoke blocks the worker until the UI thread runs the handler. It throws if the
+				// control's handle is not created or is gone, and then there is no one to tell.
+				try
+				{
+					_control.Invoke(TransformCompleted, new object[] { this, new TransformEventArgs(job) });
+				}
+				catch(InvalidOperationException) when (!_control.IsHandleCreated)
+				{
+				}
 			}
 		}
 

@@ -116,7 +116,7 @@ namespace Ixronex.RegExHelper
 
 			MenuItem help = f.CreateMenuItem("&Help", menu, null);
 			f.CreateMenuItem("&Help", help, delegate { new HelpForm().ShowDialog(this); });
-			f.CreateMenuItem("&About", help, delegate { new AboutForm().ShowDialog(this); });
+			f.CreateMenuItem("&About", help, delegate { using (AboutForm about = new AboutForm()) about.ShowDialog(this); });
 
 			return menu;
 		}
