@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 using Ixronex.RegExHelper;
@@ -54,6 +55,32 @@ namespace RegexHelper.Tests
 				w.Find<CheckBox>(c => c.Text == "ECMA Script").Checked = true;
 				w.Find<CheckBox>(c => c.Text == "Single Line").Checked = true;
 				w.Match("a", "a", "options");
+				OptionsControl options = w.Find<OptionsControl>(o => true);
+				options.Options = RegexOptions.ECMAScript;
+				Assert.Equal(RegexOptions.ECMAScript, options.Options);
+				w.Pump(() => w.Box("Results").Text.Contains("1 match(es)"));
+			}
+		}
+
+		[Fact]
+		public void ASlowMatchRunsOffTheWindowsThread()
+		{
+			using (WindowDriver w = new WindowDriver())
+			{
+				w.Box("Source").Text = new string('a', 21);
+				DateTime start = DateTime.Now;
+				DateTime last = start;
+				TimeSpan longest = TimeSpan.Zero;
+				w.Box("Expression").Text = "(a+)+b";
+				w.Pump(() =>
+				{
+					if (DateTime.Now - last > longest)
+						longest = DateTime.Now - last;
+					last = DateTime.Now;
+					return w.Box("Results").Text.Contains("0 match(es)");
+				});
+				TimeSpan took = DateTime.Now - start;
+				Assert.True(longest.Ticks < took.Ticks / 2, "the window stopped for " + longest);
 			}
 		}
 

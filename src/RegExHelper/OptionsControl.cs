@@ -143,56 +143,91 @@ namespace Ixronex.RegExHelper
 				return options;
 			}
 
-			// The setter only ticks boxes for flags present in the value; it never unticks a box,
-			// so assigning a smaller set leaves earlier ticks in place and the getter can return
-			// more flags than were assigned.
+			// The setter ticks the boxes for flags present in the value and unticks the others, so
+			// the getter returns the flags that were assigned.
 			set
 			{
-				// Each box that changes from unchecked to checked raises CheckedChanged, so
-				// Changed can fire once per newly set flag during one assignment.
+				// Each box whose state changes raises CheckedChanged, so Changed can fire once per
+				// changed flag during one assignment.
 				if((value & RegexOptions.Compiled) != 0)
 				{
 					_compiledCheckBox.CheckState = CheckState.Checked;
+				}
+				else
+				{
+					_compiledCheckBox.CheckState = CheckState.Unchecked;
 				}
 
 				if((value & RegexOptions.CultureInvariant) != 0)
 				{
 					_cultureInvariantCheckBox.CheckState = CheckState.Checked;
 				}
+				else
+				{
+					_cultureInvariantCheckBox.CheckState = CheckState.Unchecked;
+				}
 
 				if((value & RegexOptions.ECMAScript) != 0)
 				{
 					_ecmaScriptCheckBox.CheckState = CheckState.Checked;
+				}
+				else
+				{
+					_ecmaScriptCheckBox.CheckState = CheckState.Unchecked;
 				}
 
 				if((value & RegexOptions.ExplicitCapture) != 0)
 				{
 					_explicitCaptureCheckBox.CheckState = CheckState.Checked;
 				}
+				else
+				{
+					_explicitCaptureCheckBox.CheckState = CheckState.Unchecked;
+				}
 
 				if((value & RegexOptions.IgnoreCase) != 0)
 				{
 					_ignoreCaseCheckBox.CheckState = CheckState.Checked;
+				}
+				else
+				{
+					_ignoreCaseCheckBox.CheckState = CheckState.Unchecked;
 				}
 
 				if((value & RegexOptions.IgnorePatternWhitespace) != 0)
 				{
 					_ignorePatternWhitespaceCheckBox.CheckState = CheckState.Checked;
 				}
+				else
+				{
+					_ignorePatternWhitespaceCheckBox.CheckState = CheckState.Unchecked;
+				}
 
 				if((value & RegexOptions.Multiline) != 0)
 				{
 					_multilineCheckBox.CheckState = CheckState.Checked;
+				}
+				else
+				{
+					_multilineCheckBox.CheckState = CheckState.Unchecked;
 				}
 
 				if((value & RegexOptions.Singleline) != 0)
 				{
 					_singleLineCheckBox.CheckState = CheckState.Checked;
 				}
+				else
+				{
+					_singleLineCheckBox.CheckState = CheckState.Unchecked;
+				}
 
 				if((value & RegexOptions.RightToLeft) != 0)
 				{
 					_rightToLeftCheckBox.CheckState = CheckState.Checked;
+				}
+				else
+				{
+					_rightToLeftCheckBox.CheckState = CheckState.Unchecked;
 				}
 			}
 		}

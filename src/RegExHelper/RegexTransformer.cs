@@ -37,9 +37,10 @@ namespace Ixronex.RegExHelper
 			if(input.Expression.Trim().Length > 0)
 			{
 				Regex regex = new Regex(input.Expression, input.Options);
-				// Matches is evaluated lazily, so the match work and any timeout can happen later
-				// when the collection is read, possibly on the UI thread.
+				// Matches is evaluated lazily; reading Count finds every match here, on this thread,
+				// and not later when the UI thread reads the collection.
 				mc = regex.Matches(input.SourceText);
+				_ = mc.Count;
 			}
 
 			return mc;
