@@ -66,9 +66,9 @@ namespace Ixronex.Common
 			return Add(new Panel());
 		}
 
-		public RichTextBox43 CreateRichTextBox43()
+		public RichTextBox CreateRichTextBox()
 		{
-			return Add(new RichTextBox43());
+			return Add(new RichTextBox());
 		}
 
 		public MenuItem CreateMenuItem(string text, Menu parent, EventHandler clickHandler)
@@ -83,12 +83,5 @@ namespace Ixronex.Common
 			_parent.Controls.Add(control);
 			return control;
 		}
-	}
-
-	/// <summary>
-	/// The RichTextBox that the factory creates.
-	/// </summary>
-	internal class RichTextBox43 : RichTextBox
-	{
 	}
 }

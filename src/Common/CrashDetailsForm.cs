@@ -11,7 +11,7 @@ namespace Ixronex.Common
 	/// </summary>
 	internal class CrashDetailsForm : BaseDialogForm
 	{
-		private RichTextBox43 _contentTextBox;
+		private RichTextBox _contentTextBox;
 
 		public CrashDetailsForm(CrashReport report)
 		{
@@ -32,7 +32,7 @@ namespace Ixronex.Common
 			reportBuilder.AppendFormat("Exception Message:\r\n{0}\r\n\r\n", report.ExceptionMessage);
 			reportBuilder.AppendFormat("Stack Trace:\r\n{0}\r\n", report.StackTrace);
 
-			_contentTextBox = f1.CreateRichTextBox43();
+			_contentTextBox = f1.CreateRichTextBox();
 			_contentTextBox.Text = reportBuilder.ToString();
 			_contentTextBox.ReadOnly = true;
 

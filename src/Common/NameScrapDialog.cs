@@ -22,7 +22,7 @@ namespace Ixronex.Common
 			f.CreateLabel("");
 			f.CreateLabel("");
 			f.CreateLabel("Scrap Value:");
-			RichTextBox43 content = f.CreateRichTextBox43();
+			RichTextBox content = f.CreateRichTextBox();
 			content.Text = scrapValue.Replace("\n", "\r\n");
 			content.ReadOnly = true;
 			// With TabStop off, Tab skips the read-only value and moves from the name box to the
@@ -77,7 +77,7 @@ namespace Ixronex.Common
 			f.CreateLabel("");
 			f.CreateLabel("");
 			f.CreateLabel("Scrap Value:");
-			RichTextBox43 content = f.CreateRichTextBox43();
+			RichTextBox content = f.CreateRichTextBox();
 			content.Text = scrapValue.Replace("\n", "\r\n");
 			content.ReadOnly = true;
 			content.TabStop = false;
@@ -126,7 +126,7 @@ namespace Ixronex.Common
 			f.CreateLabel("");
 			f.CreateLabel("");
 			f.CreateLabel("Old Value:");
-			RichTextBox43 content = f.CreateRichTextBox43();
+			RichTextBox content = f.CreateRichTextBox();
 			content.Text = oldValue;
 			content.ReadOnly = true;
 			content.TabStop = false;

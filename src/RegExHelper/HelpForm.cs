@@ -17,7 +17,7 @@ namespace Ixronex.RegExHelper
 			ClientSize = new System.Drawing.Size(640, 480);
 
 			ControlFactory f = new ControlFactory(MainPanel);
-			RichTextBox43 content = f.CreateRichTextBox43();
+			RichTextBox content = f.CreateRichTextBox();
 			using (StreamReader reader = new StreamReader(
 				typeof(Settings).Assembly.GetManifestResourceStream(Settings.HelpFileResourceName)))
 			{

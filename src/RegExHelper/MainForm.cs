@@ -14,10 +14,10 @@ namespace Ixronex.RegExHelper
 	/// </summary>
 	internal class MainForm : WinFormTool
 	{
-		private RichTextBox43 _expressionBox;
+		private RichTextBox _expressionBox;
 		private OptionsControl _optionsControl;
-		private RichTextBox43 _sourceBox;
-		private RichTextBox43 _resultsBox;
+		private RichTextBox _sourceBox;
+		private RichTextBox _resultsBox;
 		private ScrapTrie _scrapTrie;
 		private StatusBar _statusBar;
 
@@ -50,16 +50,16 @@ namespace Ixronex.RegExHelper
 			Panel toolPanel = f.CreatePanel();
 
 			ControlFactory t = new ControlFactory(textPanel);
-			_expressionBox = t.CreateRichTextBox43();
+			_expressionBox = t.CreateRichTextBox();
 			_expressionBox.Name = "Expression";
 			_expressionBox.Font = Settings.NormalExpressionFont;
-			_sourceBox = t.CreateRichTextBox43();
+			_sourceBox = t.CreateRichTextBox();
 			_sourceBox.Name = "Source";
 			_sourceBox.Font = Settings.NormalSourceFont;
 			_sourceBox.ForeColor = Settings.NormalSourceColor;
 			_sourceBox.BackColor = Settings.NormalSourceBackColor;
 			_sourceBox.HideSelection = false;
-			_resultsBox = t.CreateRichTextBox43();
+			_resultsBox = t.CreateRichTextBox();
 			_resultsBox.Name = "Results";
 			_resultsBox.Font = Settings.NormalResultFont;
 			_resultsBox.ReadOnly = true;
