@@ -69,17 +69,14 @@ namespace Ixronex.Common
 			this.Write(offset, data);
 		}
 
-		/// <summary>
-		/// Despite the name, this reads and writes a 4-byte UInt32.
-		/// </summary>
-		internal uint ReadUInt64(int offset)
+		internal uint ReadUInt32(int offset)
 		{
 			byte[] data = this.Read(offset, 4);
 
 			return System.BitConverter.ToUInt32(data, 0);
 		}
 
-		internal void WriteUInt64(int offset, uint value)
+		internal void WriteUInt32(int offset, uint value)
 		{
 			byte[] data = System.BitConverter.GetBytes(value);
 			this.Write(offset, data);
