@@ -9,7 +9,7 @@ namespace Ixronex.Common
 	/// </summary>
 	public class Book
 	{
-		private const int PageSize = 4096;
+		internal const int PageSize = 4096;
 
 		private static readonly Guid _batPage = new Guid("b4700000-0000-0000-0000-000000000043");
 		private static RecordSchema _batSchema;

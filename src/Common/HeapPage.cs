@@ -117,7 +117,7 @@ namespace Ixronex.Common
 			// 4096 bytes minus the 40-byte header leaves 4056 bytes of data.
 			get
 			{
-				return (4096 - DataOffset); //4056
+				return (Book.PageSize - DataOffset); //4056
 			}
 		}
 
@@ -149,7 +149,7 @@ namespace Ixronex.Common
 			for (int index = 0; index < header.Length; index++)
 				checksum += header[index];
 
-			byte[] data = _book.Read(this.Page, DataOffset, 4096 - DataOffset);
+			byte[] data = _book.Read(this.Page, DataOffset, Book.PageSize - DataOffset);
 			for (int index = 0; index < data.Length; index++)
 				checksum += data[index];
 

@@ -155,7 +155,7 @@ namespace Ixronex.Common
 			for (int index = 0; index < header.Length; index++)
 				checksum += header[index];
 
-			byte[] data = _book.Read(this.Page, ChecksumOffset + 4, 4096 - (ChecksumOffset + 4));
+			byte[] data = _book.Read(this.Page, ChecksumOffset + 4, Book.PageSize - (ChecksumOffset + 4));
 			for (int index = 0; index < data.Length; index++)
 				checksum += data[index];
 

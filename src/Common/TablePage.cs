@@ -110,7 +110,7 @@ namespace Ixronex.Common
 		{
 			get
 			{
-				return (4096 - DataOffset) / _schema.RecordSize;
+				return (Book.PageSize - DataOffset) / _schema.RecordSize;
 			}
 		}
 
