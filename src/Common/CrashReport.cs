@@ -29,20 +29,20 @@ namespace Ixronex.Common
 
 		public static CrashReport Create(Exception e)
 		{
-			CrashReport origin = new CrashReport();
+			CrashReport report = new CrashReport();
 
 			// Name and version come from the assembly holding this code, not necessarily from the
 			// host executable.
 			AssemblyName thisAssemblyName = Assembly.GetExecutingAssembly().GetName();
-			origin.ProductName = thisAssemblyName.Name;
-			origin.ProductVersion = thisAssemblyName.Version.ToString();
-			origin.OSVersion = Environment.OSVersion.ToString();
-			origin.ClrVersion = Environment.Version.ToString();
-			origin.WorkingSet = Environment.WorkingSet;
-			origin.ExceptionMessage = e.Message;
-			origin.StackTrace = e.StackTrace.ToString();
+			report.ProductName = thisAssemblyName.Name;
+			report.ProductVersion = thisAssemblyName.Version.ToString();
+			report.OSVersion = Environment.OSVersion.ToString();
+			report.ClrVersion = Environment.Version.ToString();
+			report.WorkingSet = Environment.WorkingSet;
+			report.ExceptionMessage = e.Message;
+			report.StackTrace = e.StackTrace.ToString();
 
-			return origin;
+			return report;
 		}
 	}
 }

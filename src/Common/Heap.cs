@@ -404,23 +404,23 @@ namespace Ixronex.Common
 
 		internal static Heap CreateNew(Book book, Guid rootPage)
 		{
-			HeapRootPage heapPage = HeapRootPage.CreateNew(book, rootPage);
+			HeapRootPage heapRootPage = HeapRootPage.CreateNew(book, rootPage);
 
 			// The hat and hit are separate sorted tables, and their ids are kept in the root page.
 			SortedTable hat = SortedTable.CreateNew(book, Heap.HatSchema);
-			heapPage.Hat = hat.Id;
+			heapRootPage.Hat = hat.Id;
 			SortedTable hit = SortedTable.CreateNew(book, Heap.HitSchema);
-			heapPage.Hit = hit.Id;
+			heapRootPage.Hit = hit.Id;
 
 			//for consistency we create a heap page here
-			HeapPage nextHeapPage = HeapPage.CreateNew(book);
+			HeapPage firstHeapPage = HeapPage.CreateNew(book);
 			Record firstHatRecord = new Record(HatSchema);
-			firstHatRecord["Page"] = nextHeapPage.Page;
+			firstHatRecord["Page"] = firstHeapPage.Page;
 			firstHatRecord["InUse"] = true;
 			firstHatRecord["NextOffset"] = 0;
 			hat.InsertRecord(firstHatRecord);
 
-			heapPage.MruPage = nextHeapPage.Page;
+			heapRootPage.MruPage = firstHeapPage.Page;
 
 			return new Heap(book, rootPage);
 		}

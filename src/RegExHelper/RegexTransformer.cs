@@ -20,11 +20,11 @@ namespace Ixronex.RegExHelper
 
 		public void Transform(RegexOptions options, string expression, string sourceText)
 		{
-			RegexTransformInput i = new RegexTransformInput();
-			i.Options = options;
-			i.Expression = expression;
-			i.SourceText = sourceText;
-			TransformObject(i);
+			RegexTransformInput input = new RegexTransformInput();
+			input.Options = options;
+			input.Expression = expression;
+			input.SourceText = sourceText;
+			TransformObject(input);
 		}
 
 		protected override object DoTransform(object inputObject)
