@@ -99,7 +99,6 @@ namespace Ixronex.Common
 		private TablePage InsertRecord(Record record)
 		{
 			this.UpdateCache((Guid)record["Page"], (int)record["Offset"]);
-			object key = _schema.GetKey(record);
 			// Records are always appended to the last page in the chain, not placed by key order.
 			TablePage tablePage = this.FindLastPage();
 			int index = tablePage.RecordCount;

@@ -83,10 +83,9 @@ namespace Ixronex.Common
 		{
 			if (CurrentAction == null) return;
 
-			Rectangle r = ClientRectangle;
 			// Drawing goes to an off-screen bitmap first and reaches the screen in one DrawImage
 			// call.
-			using (Image img = new Bitmap(r.Width, ClientRectangle.Height))
+			using (Image img = new Bitmap(ClientRectangle.Width, ClientRectangle.Height))
 			using (Graphics g = Graphics.FromImage(img))
 			using (Brush backBrush = new SolidBrush(BackColor))
 			{
@@ -98,7 +97,7 @@ namespace Ixronex.Common
 				// Fraction of the current slot already elapsed, rising from 0 towards 1. For example,
 				// 2 s in total with 0.5 s left gives 0.75.
 				double percent = 1.0 - (double)TimeRemaining.Ticks /
-					(double)_timeList[_currentIndex].Ticks;
+					_timeList[_currentIndex].Ticks;
 
 				CurrentAction.OnPaint(g, graphicsRect, percent);
 
@@ -230,7 +229,7 @@ namespace Ixronex.Common
 				double opacityPercent = opacityDiff * percent;
 				double opacity = (opacityPercent * 255) + (_startOpacity * 255);
 				Color fadeColor = Color.FromArgb((int)opacity,
-					(int)ForeColor.R, (int)ForeColor.G, (int)ForeColor.B);
+					ForeColor.R, ForeColor.G, ForeColor.B);
 				using (Brush textBrush = new SolidBrush(fadeColor))
 				{
 					g.DrawString(_text, Font, textBrush, r, fmt);

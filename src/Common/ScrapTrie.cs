@@ -96,8 +96,7 @@ namespace Ixronex.Common
         private void LoadScraps(Stream stream, Trie<Scrap> trie)
         {
             XmlSerializer serializer = new XmlSerializer(typeof(List<Scrap>));
-            List<Scrap> scraps = null;
-            scraps = (List<Scrap>)serializer.Deserialize(stream);
+            List<Scrap> scraps = (List<Scrap>)serializer.Deserialize(stream);
 
             foreach (Scrap scrap in scraps)
             {

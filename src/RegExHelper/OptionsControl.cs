@@ -80,7 +80,7 @@ namespace Ixronex.RegExHelper
 			_singleLineCheckBox.CheckedChanged += new EventHandler(Any_CheckedChanged);
 
 			// create 9 x 1 grid
-			GridControlLayerOuter grid = new GridControlLayerOuter(this, 9, 1);
+			new GridControlLayerOuter(this, 9, 1);
 		}
 
 		/// <summary>
